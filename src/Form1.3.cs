@@ -755,7 +755,7 @@ namespace MotoTRBO_OpenTrack
             try
             {
                 //image Reset
-                imagemMovelPictureBox1.Image = new Bitmap(appPath + "\\noimage.gif");
+                imagemMovelPictureBox1.Image = new Bitmap(Path.Combine(appPath, "noimage.gif"));
 
                 // Fields are unlocked before AddNew. If either step throws, the form returns to
                 // the locked state.
@@ -861,7 +861,7 @@ namespace MotoTRBO_OpenTrack
                 if (File.Exists(pathImageToLoad))
                     imagemMovelPictureBox1.Image = new Bitmap(pathImageToLoad);
                 else
-                    imagemMovelPictureBox1.Image = new Bitmap(appPath + "\\noimage.gif");
+                    imagemMovelPictureBox1.Image = new Bitmap(Path.Combine(appPath, "noimage.gif"));
             }
             catch (System.Exception)
             {

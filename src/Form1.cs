@@ -74,8 +74,8 @@ namespace MotoTRBO_OpenTrack
         int TIPO_REGISTRO_MSU_REQUEST = 1;
         int TIPO_REGISTRO_RX_LOCALIZA = 2;
 
-        string imagesPath = appPath + @"\Imagens\";
-        string cercasPath = appPath + @"\Cercas\";
+        string imagesPath = Path.Combine(appPath, "Imagens") + Path.DirectorySeparatorChar;
+        string cercasPath = Path.Combine(appPath, "Cercas") + Path.DirectorySeparatorChar;
 
         System.Windows.Forms.Timer myTimer = new System.Windows.Forms.Timer();
         System.Windows.Forms.Timer ExpirouDemonstracaoTimer = new System.Windows.Forms.Timer();
@@ -127,6 +127,36 @@ namespace MotoTRBO_OpenTrack
         byte[] Data_Encrypted = new byte[8];
 
         GMapPolygon currentPolygon = null;
+
+        // The program's folder; imagesPath and cercasPath are built from it.
+        static string appPath = AppDomain.CurrentDomain.BaseDirectory;
+
+        GMarkerGoogle currentMarker;
+        GMapPolygon polygon, polygon1, polygon2, polygon3, polygon4, polygon5, polygon6, polygon7, polygon8, polygon9, polygon10;
+
+        Socket m_socClient;
+        UdpClient udpClient_LRRP;
+        UdpClient udpClient_ARS;
+        byte[] bufferRxUDP;
+        byte[] bufferARSRxUDP;
+
+        bool Flag_Conectado_Socket = false;
+        bool Flag_Conectado_XNL = false;
+        bool Flag_Rx_Mast_BRDCST = false;
+        bool Flag_EstavaConectado = false;
+        bool Flag_ReconecSocket = false;
+        bool Flag_Estado_Conec = false;
+        bool Flag_Estado_ConecXNL = false;
+        bool Flag_Recebendo = false;
+        bool Flag_Transmitindo = false;
+        bool Flag_TempoCriaArq = false;
+
+        string strID = string.Empty;
+        double LatInit, LngInit;
+        string CercaNome_str = string.Empty;
+        int ID_ShellExec;
+        DateTime DataHoraAbriuProg = DateTime.Now;
+        string Program_HardKey_SerieOpen = string.Empty;
 
 
         public Form1()
@@ -346,7 +376,7 @@ namespace MotoTRBO_OpenTrack
             proc.StartInfo.UseShellExecute = false;
             proc.StartInfo.RedirectStandardOutput = true;
             proc.StartInfo.RedirectStandardError = true;
-            proc.StartInfo.FileName = Programa;
+            proc.StartInfo.FileName = Programa.Replace('\\', Path.DirectorySeparatorChar);
             proc.StartInfo.Arguments = Argumentos;
             proc.Start();
             // Cypher waits on this process ID, so it must be set before Cypher polls the process
