@@ -528,7 +528,7 @@ namespace MotoTRBO_OpenTrack
             List<PointLatLng> points = new List<PointLatLng>();
 
             string polygonName = "polygonName";
-            foreach (GMapMarker m in objects.Markers)
+            foreach (GMapMarker m in polygons.Markers)
             {
                 m.Tag = "EditPolig";
                 // Only GMapMarkerRect markers become vertices, in collection order.
@@ -542,6 +542,7 @@ namespace MotoTRBO_OpenTrack
             {
                 polygon = new GMapPolygon(points, polygonName);
                 polygon.IsHitTestVisible = true;
+                polygon.Tag = "Cerca: " + CercaNome_str;
                 polygons.Polygons.Add(polygon);
             }
             else

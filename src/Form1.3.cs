@@ -761,6 +761,8 @@ namespace MotoTRBO_OpenTrack
                 // the locked state.
                 Libera_Textos_CadastroUsers();
                 mSU_Table2BindingSource.AddNew();
+                // Mono's BindingSource.AddNew leaves Position on the row that was current.
+                mSU_Table2BindingSource.MoveLast();
             }
             catch (Exception)
             {
@@ -871,6 +873,16 @@ namespace MotoTRBO_OpenTrack
         private void iNDICETextBox_TextChanged(object sender, EventArgs e)
         {
 
+        }
+
+        private void Proximo_button_Click(object sender, EventArgs e)
+        {
+            mSU_Table2BindingSource.MoveNext();
+        }
+
+        private void Anterior_button_Click(object sender, EventArgs e)
+        {
+            mSU_Table2BindingSource.MovePrevious();
         }
 
         private void editarButton_Click(object sender, EventArgs e)
@@ -1010,6 +1022,7 @@ namespace MotoTRBO_OpenTrack
                 Cercas_textBox.Text = "";
                 CercasLista.Clear();
                 polygons.Clear();
+                polygon1 = polygon2 = polygon3 = polygon4 = polygon5 = polygon6 = polygon7 = polygon8 = polygon9 = polygon10 = null;
 
                 var files = from fullFilename in Directory.EnumerateFiles(cercasPath, "*.pol")
                             select Path.GetFileName(fullFilename);

@@ -86,6 +86,8 @@ namespace MotoTRBO_OpenTrack
             this.button9 = new System.Windows.Forms.Button();
             this.QuadroAviso_panel = new System.Windows.Forms.Panel();
             this.QuadroAvisoClosepictureBox = new System.Windows.Forms.PictureBox();
+            this.QuadroAviso_label = new System.Windows.Forms.Label();
+            this.lblMessage = new System.Windows.Forms.Label();
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.alteraImagOpenFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.mSU_DB2DataSet = new MotoTRBO_OpenTrack.mSU_DB2DataSet();
@@ -167,8 +169,10 @@ namespace MotoTRBO_OpenTrack
             this.MoveisRegARS_textBox.Dock = System.Windows.Forms.DockStyle.Fill;
             this.MoveisRegARS_textBox.ReadOnly = true;
             this.MoveisRegARS_textBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.lblMessage.Location = new System.Drawing.Point(8, 402);
+            this.lblMessage.Size = new System.Drawing.Size(310, 60);
             this.tabRadio.Controls.AddRange(new System.Windows.Forms.Control[] { this.button8, this.label1, this.pctLEDConSoc, this.pctLEDConAplic, this.pctLEDConGps,
-                this.label2, this.pctLEDRX, this.pctLEDTX, this.lblID, this.pctLedOnVd, this.pctLedOnVm, this.pctLedOff, this.txtRadioID, this.button10, this.button3, this.groupBox2 });
+                this.label2, this.pctLEDRX, this.pctLEDTX, this.lblID, this.pctLedOnVd, this.pctLedOnVm, this.pctLedOff, this.txtRadioID, this.button10, this.button3, this.groupBox2, this.lblMessage });
             //
             // tabCadastro: the unit registry, bound to mSU_Table2BindingSource
             //
@@ -190,6 +194,7 @@ namespace MotoTRBO_OpenTrack
             this.iMAGEMTextBox.Location = new System.Drawing.Point(70, 66);
             this.iMAGEMTextBox.Size = new System.Drawing.Size(130, 20);
             this.iMAGEMTextBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.mSU_Table2BindingSource, "IMAGEM", true));
+            this.iMAGEMTextBox.TextChanged += new System.EventHandler(this.__era__iNDICETextBox_TextChanged);
             this.alteraImagemButtom.Location = new System.Drawing.Point(204, 64);
             this.alteraImagemButtom.Size = new System.Drawing.Size(26, 24);
             this.alteraImagemButtom.Text = "...";
@@ -206,9 +211,11 @@ namespace MotoTRBO_OpenTrack
             this.Anterior_button.Location = new System.Drawing.Point(8, 126);
             this.Anterior_button.Size = new System.Drawing.Size(70, 24);
             this.Anterior_button.Text = "Anterior";
+            this.Anterior_button.Click += new System.EventHandler(this.Anterior_button_Click);
             this.Proximo_button.Location = new System.Drawing.Point(84, 126);
             this.Proximo_button.Size = new System.Drawing.Size(70, 24);
             this.Proximo_button.Text = "Próximo";
+            this.Proximo_button.Click += new System.EventHandler(this.Proximo_button_Click);
             this.incluirButton.Location = new System.Drawing.Point(8, 156);
             this.incluirButton.Size = new System.Drawing.Size(70, 24);
             this.incluirButton.Text = "Incluir";
@@ -238,6 +245,12 @@ namespace MotoTRBO_OpenTrack
             this.buscarButton.Size = new System.Drawing.Size(60, 24);
             this.buscarButton.Text = "Buscar";
             this.buscarButton.Click += new System.EventHandler(this.buscarButton_Click);
+            this.iDTextBox.ReadOnly = true;
+            this.nOMETextBox.ReadOnly = true;
+            this.iMAGEMTextBox.ReadOnly = true;
+            this.salvarButton.Enabled = false;
+            this.alteraImagemButtom.Enabled = false;
+            this.Alterar_Cerca_Combo.Enabled = false;
             this.tabCadastro.Controls.AddRange(new System.Windows.Forms.Control[] { this.label3, this.iDTextBox, this.label4, this.nOMETextBox, this.label5, this.iMAGEMTextBox,
                 this.alteraImagemButtom, this.label6, this.Alterar_Cerca_Combo, this.imagemMovelPictureBox1, this.Anterior_button, this.Proximo_button, this.incluirButton,
                 this.editarButton, this.salvarButton, this.apagarButton, this.Buscar_textBox, this.rdBtnID, this.rdBtnIP, this.buscarButton });
@@ -320,6 +333,11 @@ namespace MotoTRBO_OpenTrack
             this.QuadroAvisoClosepictureBox.Location = new System.Drawing.Point(398, 4);
             this.QuadroAvisoClosepictureBox.Size = new System.Drawing.Size(16, 16);
             this.QuadroAvisoClosepictureBox.BackColor = System.Drawing.Color.DarkRed;
+            this.QuadroAvisoClosepictureBox.Click += new System.EventHandler(this.QuadroAvisoClosepictureBox_Click);
+            this.QuadroAviso_panel.Controls.Add(this.QuadroAviso_label);
+            this.QuadroAviso_label.Location = new System.Drawing.Point(6, 24);
+            this.QuadroAviso_label.Size = new System.Drawing.Size(406, 40);
+            this.QuadroAviso_label.ForeColor = System.Drawing.Color.DarkRed;
             //
             // imageList1, registry data, timers
             //
@@ -418,6 +436,8 @@ namespace MotoTRBO_OpenTrack
         private System.Windows.Forms.Button button9;
         private System.Windows.Forms.Panel QuadroAviso_panel;
         private System.Windows.Forms.PictureBox QuadroAvisoClosepictureBox;
+        private System.Windows.Forms.Label QuadroAviso_label;
+        private System.Windows.Forms.Label lblMessage;
         private System.Windows.Forms.ImageList imageList1;
         private System.Windows.Forms.OpenFileDialog alteraImagOpenFileDialog;
         private MotoTRBO_OpenTrack.mSU_DB2DataSet mSU_DB2DataSet;

@@ -263,6 +263,11 @@ namespace MotoTRBO_OpenTrack
             QuadroAvisoClosepictureBox.BorderStyle = BorderStyle.None;
         }
 
+        private void QuadroAvisoClosepictureBox_Click(object sender, EventArgs e)
+        {
+            QuadroAviso_panel.Visible = false;
+        }
+
         #region Rotinas_XNL
         // definida em alguns subs
         public bool Compara_Int(int a, byte[] b)
@@ -686,6 +691,14 @@ namespace MotoTRBO_OpenTrack
             // The receive callbacks only build the string. This tick copies it into the box on the
             // UI thread, so the display can lag by up to a second.
             MoveisRegARS_textBox.Text = GlobalVar.MostraTextoARSstring;
+            lblMessage.Text = GlobalVar.str_Global_lblMessage;
+
+            if (FLAG_OUT_FENCE)
+            {
+                QuadroAviso_label.Text = StrAvisoOutFence;
+                QuadroAviso_panel.Visible = true;
+                FLAG_OUT_FENCE = false;
+            }
         }
 
         #endregion

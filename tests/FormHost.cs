@@ -6,6 +6,8 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using GMap.NET;
+using GMap.NET.WindowsForms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -89,14 +91,58 @@ namespace MotoTRBO_OpenTrack.Tests
             typeof(Form1).GetField(Nome, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, Valor);
         }
 
+        // Types into a control as a user would: it gets the focus first, and the focus leaving it
+        // later hands the text to its data binding.
+        public void Type(string Controle, string Texto)
+        {
+            Ui(() =>
+            {
+                Control Alvo = Field<Control>(Controle);
+                Alvo.Focus();
+                Alvo.Text = Texto;
+            });
+        }
+
         public string Text(string Controle)
         {
             return Ui(() => Field<Control>(Controle).Text);
         }
 
+        // Clicks a button as a user would: its tab is brought to the front first.
         public void Click(string Botao)
         {
-            Ui(() => Field<Button>(Botao).PerformClick());
+            Ui(() =>
+            {
+                Button Alvo = Field<Button>(Botao);
+                for (Control Pai = Alvo.Parent; Pai != null; Pai = Pai.Parent)
+                {
+                    if (Pai is TabPage) ((TabControl)Pai.Parent).SelectedTab = (TabPage)Pai;
+                }
+                Alvo.Focus();
+                Alvo.PerformClick();
+            });
+        }
+
+        // Raises a mouse event (OnMouseDown, OnMouseClick) on the map, Acima pixels above the point.
+        public void MapMouse(string Evento, MouseButtons Botao, PointLatLng Ponto, int Acima = 0)
+        {
+            Ui(() =>
+            {
+                GMapControl Mapa = Field<GMapControl>("gMapControl1");
+                GPoint Local = Mapa.FromLatLngToLocal(Ponto);
+                Raise(Mapa, Evento, new MouseEventArgs(Botao, 1, (int)Local.X, (int)Local.Y - Acima, 0));
+            });
+        }
+
+        // Raises a key event (OnKeyDown, OnKeyUp) on the form.
+        public void Key(string Evento, Keys Tecla)
+        {
+            Ui(() => Raise(Form, Evento, new KeyEventArgs(Tecla)));
+        }
+
+        private static void Raise(Control Alvo, string Evento, EventArgs Argumentos)
+        {
+            typeof(Control).GetMethod(Evento, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Alvo, new object[] { Argumentos });
         }
 
         // Polls the condition on the UI thread until it holds or the time runs out.

@@ -1,0 +1,292 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GMap.NET;
+using GMap.NET.WindowsForms;
+using Xunit;
+
+namespace MotoTRBO_OpenTrack.Tests
+{
+    // Jobs done from the program's own window: settings, registry, landmarks, fences, clear, keys.
+    public class LocalJobsTests
+    {
+        private static readonly string Pasta = AppDomain.CurrentDomain.BaseDirectory;
+        private const string LandMarks = "LandMarks.cfgs";
+
+        private static void SetText(FormHost App, string Controle, string Texto)
+        {
+            FormHost.Ui(() => App.Field<Control>(Controle).Text = Texto);
+        }
+
+        private static List<GMapMarker> Markers(FormHost App, string Overlay)
+        {
+            return FormHost.Ui(() => App.Field<GMapOverlay>(Overlay).Markers.ToList());
+        }
+
+        [Fact]
+        public void Settings_are_saved_and_read_back_at_the_next_start()
+        {
+            Settings1 Config = Settings1.Default;
+            object[] Antes = { Config.IpRadio, Config.RedeCAI, Config.TempoAtualiza, Config.LatInit, Config.LngInit, Config.ZoomInit, Config.AutoZoomMovel };
+            try
+            {
+                using (FormHost App = new FormHost())
+                {
+                    SetText(App, "txtRadioIP", "127.0.0.1");
+                    SetText(App, "txtRadioCAI", "127");
+                    SetText(App, "TempoAtualizatextBox", "quinze");
+                    App.Click("button9");
+                    Assert.Contains(FormHost.Messages, Texto => Texto.StartsWith("Erro ao salvar Arquivo de Configurações"));
+                    Config.Reload();
+                    Assert.Equal(Antes[0], Config.IpRadio);
+
+                    SetText(App, "TempoAtualizatextBox", "15");
+                    SetText(App, "LatInitTextBox", (-22.9).ToString());
+                    SetText(App, "LongInitTextBox", (-43.2).ToString());
+                    FormHost.Ui(() => App.Field<NumericUpDown>("Zoom_numericUpDown").Value = 14);
+                    FormHost.Ui(() => App.Field<CheckBox>("AutoZoomMovelcheckBox").Checked = true);
+                    App.Click("button9");
+                    Assert.Contains("Configurações Salvas com Sucesso", FormHost.Messages);
+                }
+
+                Config.Reload();
+                using (FormHost App = new FormHost())
+                {
+                    Assert.Equal("127.0.0.1", App.Text("txtRadioIP"));
+                    Assert.Equal("127", App.Text("txtRadioCAI"));
+                    Assert.Equal("15", App.Text("TempoAtualizatextBox"));
+                    Assert.Equal(-22.9, FormHost.Ui(() => App.Field<GMapControl>("gMapControl1").Position.Lat));
+                    Assert.Equal(14, FormHost.Ui(() => App.Field<GMapControl>("gMapControl1").Zoom));
+                    Assert.True(FormHost.Ui(() => App.Field<CheckBox>("AutoZoomMovelcheckBox").Checked));
+                }
+            }
+            finally
+            {
+                Config.IpRadio = (string)Antes[0];
+                Config.RedeCAI = (string)Antes[1];
+                Config.TempoAtualiza = (int)Antes[2];
+                Config.LatInit = (double)Antes[3];
+                Config.LngInit = (double)Antes[4];
+                Config.ZoomInit = (decimal)Antes[5];
+                Config.AutoZoomMovel = (bool)Antes[6];
+                Config.Save();
+            }
+        }
+
+        [Fact]
+        public void Registry_units_are_saved_then_browsed_searched_and_deleted_after_a_new_start()
+        {
+            string Banco = Path.Combine(Pasta, "mSU_DB2.db");
+            string Imagem = Path.Combine(Pasta, "Imagens", "unidade_teste.png");
+            new Bitmap(20, 10).Save(Imagem, System.Drawing.Imaging.ImageFormat.Png);
+            File.Delete(Banco);
+            try
+            {
+                using (FormHost App = new FormHost())
+                {
+                    foreach (string[] Unidade in new[] { new[] { "1001", "Viatura 1", "unidade_teste.png" }, new[] { "65537", "Viatura 2", "noimage.gif" } })
+                    {
+                        App.Click("incluirButton");
+                        App.Type("iDTextBox", Unidade[0]);
+                        App.Type("nOMETextBox", Unidade[1]);
+                        App.Type("iMAGEMTextBox", Unidade[2]);
+                        App.Type("Alterar_Cerca_Combo", "Patio.pol");
+                        App.Click("salvarButton");
+                    }
+                    Assert.Equal(2, FormHost.Messages.Count(Texto => Texto == "Cadastro Salvo com sucesso"));
+                }
+
+                using (FormHost App = new FormHost())
+                {
+                    Func<int> Largura = () => FormHost.Ui(() => App.Field<PictureBox>("imagemMovelPictureBox1").Image.Width);
+                    Assert.Equal("1001", App.Text("iDTextBox"));
+                    Assert.Equal("Patio.pol", App.Text("Alterar_Cerca_Combo"));
+                    Assert.Equal(20, Largura());
+                    App.Click("Proximo_button");
+                    Assert.Equal("Viatura 2", App.Text("nOMETextBox"));
+                    Assert.Equal(32, Largura());
+                    App.Click("Anterior_button");
+                    Assert.Equal("1001", App.Text("iDTextBox"));
+
+                    SetText(App, "Buscar_textBox", "Viatura 2");
+                    FormHost.Ui(() => App.Field<RadioButton>("rdBtnIP").Checked = true);
+                    App.Click("buscarButton");
+                    Assert.Equal("65537", App.Text("iDTextBox"));
+
+                    App.Click("apagarButton");
+                    App.Click("buscarButton");
+                    Assert.Contains("Não Encontrado NOME :Viatura 2", FormHost.Messages);
+                }
+            }
+            finally
+            {
+                File.Delete(Banco);
+                File.Delete(Imagem);
+            }
+        }
+
+        [Fact]
+        public void Landmark_is_added_kept_in_its_file_and_deleted_by_a_right_click()
+        {
+            string Imagem = Path.Combine(Pasta, "Imagens", "marco_teste.gif");
+            File.Copy(Path.Combine(Pasta, "noimage.gif"), Imagem, true);
+            PointLatLng Ponto = new PointLatLng(-23.55, -46.62);
+            try
+            {
+                using (FormHost App = new FormHost())
+                {
+                    FormHost.Ui(() => App.Field<PictureBox>("POI_pictureBox").Tag = "marco_teste.gif");
+                    SetText(App, "POI_Tooltip_textBox", "");
+                    App.Click("button1");
+                    Assert.Contains(" Nome do LandMark Inválido ", FormHost.Messages);
+
+                    SetText(App, "POI_Tooltip_textBox", "Portaria");
+                    App.MapMouse("OnMouseDown", MouseButtons.Left, Ponto);
+                    App.Click("button1");
+                    Assert.Single(Markers(App, "objects"));
+                    Assert.EndsWith(";>Portaria;marco_teste.gif", File.ReadAllLines(LandMarks).Single());
+                }
+
+                using (FormHost App = new FormHost())
+                {
+                    GMapMarker Marco = Markers(App, "objects").Single();
+                    Assert.Equal(">Portaria", Marco.ToolTipText);
+                    App.MapMouse("OnMouseClick", MouseButtons.Right, Marco.Position, 5);
+                    Assert.Empty(Markers(App, "objects"));
+                    Assert.Empty(File.ReadAllLines(LandMarks));
+                }
+            }
+            finally
+            {
+                File.Delete(LandMarks);
+                File.Delete(Imagem);
+            }
+        }
+
+        [Fact]
+        public void Landmark_file_lines_shorter_than_five_characters_are_skipped()
+        {
+            File.WriteAllLines(LandMarks, new[] { "1;2", "0004521;" + (-23.5).ToString() + ";" + (-46.6).ToString() + ";>Base;noimage.gif" });
+            try
+            {
+                using (FormHost App = new FormHost())
+                {
+                    Assert.Equal(4521, Markers(App, "objects").Single().Tag);
+                    Assert.DoesNotContain(FormHost.Messages, Texto => Texto.StartsWith("Erro _LandMark_Abre()"));
+                }
+            }
+            finally
+            {
+                File.Delete(LandMarks);
+            }
+        }
+
+        [Fact]
+        public void Fence_clicked_on_the_map_is_saved_listed_drawn_and_read_back()
+        {
+            string Arquivo = Path.Combine(Pasta, "Cercas", "Patio.pol");
+            PointLatLng[] Cantos = { new PointLatLng(-23.50, -46.70), new PointLatLng(-23.50, -46.60), new PointLatLng(-23.60, -46.60), new PointLatLng(-23.60, -46.70) };
+            try
+            {
+                using (FormHost App = new FormHost())
+                {
+                    SetText(App, "CercaNome_textBox", "Patio");
+                    App.Click("button5");
+                    foreach (PointLatLng Canto in Cantos) App.MapMouse("OnMouseDown", MouseButtons.Left, Canto);
+                    Assert.Equal(4, FormHost.Ui(() => App.Field<GMapPolygon>("polygon").Points.Count));
+                    App.Click("button5");
+
+                    Assert.Equal("1. Patio.pol\r\n", App.Text("Cercas_textBox"));
+                    Assert.Equal("Cerca: Patio", FormHost.Ui(() => App.Field<GMapPolygon>("polygon1").Tag));
+                    Assert.True(App.Form.LoadPoints(Arquivo, "Patio", false));
+                    List<PointLatLng> Lidos = App.Field<List<PointLatLng>>("LoadedPoints");
+                    Assert.Equal(4, Lidos.Count);
+                    for (int i = 0; i < 4; i++)
+                    {
+                        Assert.Equal(Cantos[i].Lat, Lidos[i].Lat, 3);
+                        Assert.Equal(Cantos[i].Lng, Lidos[i].Lng, 3);
+                    }
+
+                    FormHost.Ui(() => App.Field<CheckBox>("checkBox1").Checked = true);
+                    App.MapMouse("OnMouseDown", MouseButtons.Left, new PointLatLng(-23.55, -46.65));
+                    App.MapMouse("OnMouseDown", MouseButtons.Left, new PointLatLng(-23.45, -46.65));
+                    Assert.Equal(new[] { "Dentro", "FORA !" }, FormHost.Messages.Where(Texto => Texto == "Dentro" || Texto == "FORA !"));
+                }
+            }
+            finally
+            {
+                File.Delete(Arquivo);
+            }
+        }
+
+        [Fact]
+        public void Fence_rules_name_check_missing_file_and_point_in_polygon()
+        {
+            using (FormHost App = new FormHost())
+            {
+                SetText(App, "CercaNome_textBox", "Pátio/Norte");
+                App.Click("button5");
+                Assert.Contains("Nome da Cerca Inválido, corrija ele antes no campo acima do botão", FormHost.Messages);
+                Assert.False(App.Field<bool>("FLAG_EDIT_POLIG"));
+
+                Assert.False(App.Form.LoadPoints(Path.Combine(Pasta, "Cercas", "Nenhuma.pol"), "Nenhuma", true));
+
+                List<PointLatLng> Quadrado = new List<PointLatLng> { new PointLatLng(0, 0), new PointLatLng(0, 10), new PointLatLng(10, 10), new PointLatLng(10, 0) };
+                Assert.True(App.Form.FindPoint(5, 5, Quadrado));
+                Assert.False(App.Form.FindPoint(15, 5, Quadrado));
+                // The line through (7, 5) meets the diamond's vertices (0, 5) and (10, 5); each is counted once.
+                List<PointLatLng> Losango = new List<PointLatLng> { new PointLatLng(0, 5), new PointLatLng(5, 10), new PointLatLng(10, 5), new PointLatLng(5, 0) };
+                Assert.True(App.Form.FindPoint(7, 5, Losango));
+                Assert.False(App.Form.FindPoint(12, 5, Losango));
+            }
+        }
+
+        [Fact]
+        public void Clear_empties_the_map_and_keeps_the_files()
+        {
+            string Arquivo = Path.Combine(Pasta, "Cercas", "Limpar.pol");
+            File.WriteAllLines(Arquivo, new[] { new PointLatLng(-23.5, -46.7).ToString(), new PointLatLng(-23.5, -46.6).ToString(), new PointLatLng(-23.6, -46.6).ToString() });
+            File.WriteAllLines(LandMarks, new[] { "0000007;" + (-23.5).ToString() + ";" + (-46.6).ToString() + ";>Base;noimage.gif" });
+            try
+            {
+                using (FormHost App = new FormHost())
+                {
+                    App.Field<List<int>>("listMoveisNoMapaList").Add(1001);
+                    Assert.Single(FormHost.Ui(() => App.Field<GMapOverlay>("polygons").Polygons.ToList()));
+                    App.Click("button3");
+                    Assert.Empty(Markers(App, "objects"));
+                    Assert.Empty(FormHost.Ui(() => App.Field<GMapOverlay>("polygons").Polygons.ToList()));
+                    Assert.Empty(App.Field<List<int>>("listMoveisNoMapaList"));
+                    Assert.True(File.Exists(Arquivo) && File.Exists(LandMarks));
+                }
+            }
+            finally
+            {
+                File.Delete(Arquivo);
+                File.Delete(LandMarks);
+            }
+        }
+
+        [Fact]
+        public void Keys_zoom_and_move_the_map()
+        {
+            using (FormHost App = new FormHost())
+            {
+                GMapControl Mapa = App.Field<GMapControl>("gMapControl1");
+                double Zoom = FormHost.Ui(() => Mapa.Zoom);
+                PointLatLng Centro = FormHost.Ui(() => Mapa.Position);
+                App.Key("OnKeyDown", Keys.Add);
+                Assert.Equal(Zoom + 1, FormHost.Ui(() => Mapa.Zoom));
+                App.Key("OnKeyDown", Keys.Subtract);
+                Assert.Equal(Zoom, FormHost.Ui(() => Mapa.Zoom));
+                App.Key("OnKeyUp", Keys.Left);
+                Assert.True(FormHost.Ui(() => Mapa.Position.Lng) < Centro.Lng);
+                App.Key("OnKeyUp", Keys.Up);
+                Assert.True(FormHost.Ui(() => Mapa.Position.Lat) > Centro.Lat);
+            }
+        }
+    }
+}
