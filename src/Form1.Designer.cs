@@ -166,7 +166,8 @@ namespace MotoTRBO_OpenTrack
             this.groupBox2.Text = "Unidades Registradas";
             this.groupBox2.Controls.Add(this.MoveisRegARS_textBox);
             this.MoveisRegARS_textBox.Multiline = true;
-            this.MoveisRegARS_textBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.MoveisRegARS_textBox.Location = new System.Drawing.Point(6, 18);
+            this.MoveisRegARS_textBox.Size = new System.Drawing.Size(298, 276);
             this.MoveisRegARS_textBox.ReadOnly = true;
             this.MoveisRegARS_textBox.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.lblMessage.Location = new System.Drawing.Point(8, 402);
