@@ -91,8 +91,7 @@ namespace MotoTRBO_OpenTrack.Tests
             typeof(Form1).GetField(Nome, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, Valor);
         }
 
-        // Types into a control as a user would: it gets the focus first, and the focus leaving it
-        // later hands the text to its data binding.
+        // Types into a control as a user would: it gets the focus first.
         public void Type(string Controle, string Texto)
         {
             Ui(() =>

@@ -16,11 +16,6 @@ namespace MotoTRBO_OpenTrack.Tests
         private static readonly string Pasta = AppDomain.CurrentDomain.BaseDirectory;
         private const string LandMarks = "LandMarks.cfgs";
 
-        private static void SetText(FormHost App, string Controle, string Texto)
-        {
-            FormHost.Ui(() => App.Field<Control>(Controle).Text = Texto);
-        }
-
         private static List<GMapMarker> Markers(FormHost App, string Overlay)
         {
             return FormHost.Ui(() => App.Field<GMapOverlay>(Overlay).Markers.ToList());
@@ -35,17 +30,17 @@ namespace MotoTRBO_OpenTrack.Tests
             {
                 using (FormHost App = new FormHost())
                 {
-                    SetText(App, "txtRadioIP", "127.0.0.1");
-                    SetText(App, "txtRadioCAI", "127");
-                    SetText(App, "TempoAtualizatextBox", "quinze");
+                    App.Type("txtRadioIP", "127.0.0.1");
+                    App.Type("txtRadioCAI", "127");
+                    App.Type("TempoAtualizatextBox", "quinze");
                     App.Click("button9");
                     Assert.Contains(FormHost.Messages, Texto => Texto.StartsWith("Erro ao salvar Arquivo de Configurações"));
                     Config.Reload();
                     Assert.Equal(Antes[0], Config.IpRadio);
 
-                    SetText(App, "TempoAtualizatextBox", "15");
-                    SetText(App, "LatInitTextBox", (-22.9).ToString());
-                    SetText(App, "LongInitTextBox", (-43.2).ToString());
+                    App.Type("TempoAtualizatextBox", "15");
+                    App.Type("LatInitTextBox", (-22.9).ToString());
+                    App.Type("LongInitTextBox", (-43.2).ToString());
                     FormHost.Ui(() => App.Field<NumericUpDown>("Zoom_numericUpDown").Value = 14);
                     FormHost.Ui(() => App.Field<CheckBox>("AutoZoomMovelcheckBox").Checked = true);
                     App.Click("button9");
@@ -111,7 +106,7 @@ namespace MotoTRBO_OpenTrack.Tests
                     App.Click("Anterior_button");
                     Assert.Equal("1001", App.Text("iDTextBox"));
 
-                    SetText(App, "Buscar_textBox", "Viatura 2");
+                    App.Type("Buscar_textBox", "Viatura 2");
                     FormHost.Ui(() => App.Field<RadioButton>("rdBtnIP").Checked = true);
                     App.Click("buscarButton");
                     Assert.Equal("65537", App.Text("iDTextBox"));
@@ -139,11 +134,11 @@ namespace MotoTRBO_OpenTrack.Tests
                 using (FormHost App = new FormHost())
                 {
                     FormHost.Ui(() => App.Field<PictureBox>("POI_pictureBox").Tag = "marco_teste.gif");
-                    SetText(App, "POI_Tooltip_textBox", "");
+                    App.Type("POI_Tooltip_textBox", "");
                     App.Click("button1");
                     Assert.Contains(" Nome do LandMark Inválido ", FormHost.Messages);
 
-                    SetText(App, "POI_Tooltip_textBox", "Portaria");
+                    App.Type("POI_Tooltip_textBox", "Portaria");
                     App.MapMouse("OnMouseDown", MouseButtons.Left, Ponto);
                     App.Click("button1");
                     Assert.Single(Markers(App, "objects"));
@@ -193,7 +188,7 @@ namespace MotoTRBO_OpenTrack.Tests
             {
                 using (FormHost App = new FormHost())
                 {
-                    SetText(App, "CercaNome_textBox", "Patio");
+                    App.Type("CercaNome_textBox", "Patio");
                     App.Click("button5");
                     foreach (PointLatLng Canto in Cantos) App.MapMouse("OnMouseDown", MouseButtons.Left, Canto);
                     Assert.Equal(4, FormHost.Ui(() => App.Field<GMapPolygon>("polygon").Points.Count));
@@ -227,7 +222,7 @@ namespace MotoTRBO_OpenTrack.Tests
         {
             using (FormHost App = new FormHost())
             {
-                SetText(App, "CercaNome_textBox", "Pátio/Norte");
+                App.Type("CercaNome_textBox", "Pátio/Norte");
                 App.Click("button5");
                 Assert.Contains("Nome da Cerca Inválido, corrija ele antes no campo acima do botão", FormHost.Messages);
                 Assert.False(App.Field<bool>("FLAG_EDIT_POLIG"));
