@@ -1022,7 +1022,7 @@ namespace MotoTRBO_OpenTrack
                 Cercas_textBox.Text = "";
                 CercasLista.Clear();
                 polygons.Clear();
-                polygon1 = polygon2 = polygon3 = polygon4 = polygon5 = polygon6 = polygon7 = polygon8 = polygon9 = polygon10 = null;
+                polygon = polygon1 = polygon2 = polygon3 = polygon4 = polygon5 = polygon6 = polygon7 = polygon8 = polygon9 = polygon10 = null;
 
                 var files = from fullFilename in Directory.EnumerateFiles(cercasPath, "*.pol")
                             select Path.GetFileName(fullFilename);

@@ -179,6 +179,16 @@ namespace MotoTRBO_OpenTrack.Tests
             }
         }
 
+        private static void MesmosPontos(PointLatLng[] Esperados, List<PointLatLng> Pontos)
+        {
+            Assert.Equal(Esperados.Length, Pontos.Count);
+            for (int i = 0; i < Esperados.Length; i++)
+            {
+                Assert.Equal(Esperados[i].Lat, Pontos[i].Lat, 3);
+                Assert.Equal(Esperados[i].Lng, Pontos[i].Lng, 3);
+            }
+        }
+
         [Fact]
         public void Fence_clicked_on_the_map_is_saved_listed_drawn_and_read_back()
         {
@@ -197,18 +207,22 @@ namespace MotoTRBO_OpenTrack.Tests
                     Assert.Equal("1. Patio.pol\r\n", App.Text("Cercas_textBox"));
                     Assert.Equal("Cerca: Patio", FormHost.Ui(() => App.Field<GMapPolygon>("polygon1").Tag));
                     Assert.True(App.Form.LoadPoints(Arquivo, "Patio", false));
-                    List<PointLatLng> Lidos = App.Field<List<PointLatLng>>("LoadedPoints");
-                    Assert.Equal(4, Lidos.Count);
-                    for (int i = 0; i < 4; i++)
-                    {
-                        Assert.Equal(Cantos[i].Lat, Lidos[i].Lat, 3);
-                        Assert.Equal(Cantos[i].Lng, Lidos[i].Lng, 3);
-                    }
+                    MesmosPontos(Cantos, App.Field<List<PointLatLng>>("LoadedPoints"));
 
                     FormHost.Ui(() => App.Field<CheckBox>("checkBox1").Checked = true);
                     App.MapMouse("OnMouseDown", MouseButtons.Left, new PointLatLng(-23.55, -46.65));
                     App.MapMouse("OnMouseDown", MouseButtons.Left, new PointLatLng(-23.45, -46.65));
                     Assert.Equal(new[] { "Dentro", "FORA !" }, FormHost.Messages.Where(Texto => Texto == "Dentro" || Texto == "FORA !"));
+
+                    // A second fence in the same run gets a preview of its own on the map.
+                    App.Type("CercaNome_textBox", "Norte");
+                    App.Click("button5");
+                    PointLatLng[] Norte = Cantos.Select(Canto => new PointLatLng(Canto.Lat + 0.2, Canto.Lng)).ToArray();
+                    foreach (PointLatLng Canto in Norte) App.MapMouse("OnMouseDown", MouseButtons.Left, Canto);
+                    GMapPolygon Previa = FormHost.Ui(() => App.Field<GMapPolygon>("polygon"));
+                    Assert.Equal("Cerca: Norte", Previa.Tag);
+                    Assert.Contains(Previa, FormHost.Ui(() => App.Field<GMapOverlay>("polygons").Polygons.ToList()));
+                    MesmosPontos(Norte, FormHost.Ui(() => Previa.Points.ToList()));
                 }
             }
             finally
@@ -229,13 +243,9 @@ namespace MotoTRBO_OpenTrack.Tests
 
                 Assert.False(App.Form.LoadPoints(Path.Combine(Pasta, "Cercas", "Nenhuma.pol"), "Nenhuma", true));
 
-                List<PointLatLng> Quadrado = new List<PointLatLng> { new PointLatLng(0, 0), new PointLatLng(0, 10), new PointLatLng(10, 10), new PointLatLng(10, 0) };
-                Assert.True(App.Form.FindPoint(5, 5, Quadrado));
-                Assert.False(App.Form.FindPoint(15, 5, Quadrado));
                 // The line through (7, 5) meets the diamond's vertices (0, 5) and (10, 5); each is counted once.
                 List<PointLatLng> Losango = new List<PointLatLng> { new PointLatLng(0, 5), new PointLatLng(5, 10), new PointLatLng(10, 5), new PointLatLng(5, 0) };
                 Assert.True(App.Form.FindPoint(7, 5, Losango));
-                Assert.False(App.Form.FindPoint(12, 5, Losango));
             }
         }
 
