@@ -107,6 +107,16 @@ namespace MotoTRBO_OpenTrack.Tests
             return Ui(() => Field<Control>(Controle).Text);
         }
 
+        public List<GMapMarker> Markers()
+        {
+            return Ui(() => Field<GMapOverlay>("objects").Markers.ToList());
+        }
+
+        public List<GMapPolygon> Polygons()
+        {
+            return Ui(() => Field<GMapOverlay>("polygons").Polygons.ToList());
+        }
+
         // Clicks a button as a user would: its tab is brought to the front first.
         public void Click(string Botao)
         {

@@ -16,11 +16,6 @@ namespace MotoTRBO_OpenTrack.Tests
         private static readonly string Pasta = AppDomain.CurrentDomain.BaseDirectory;
         private const string LandMarks = "LandMarks.cfgs";
 
-        private static List<GMapMarker> Markers(FormHost App, string Overlay)
-        {
-            return FormHost.Ui(() => App.Field<GMapOverlay>(Overlay).Markers.ToList());
-        }
-
         [Fact]
         public void Settings_are_saved_and_read_back_at_the_next_start()
         {
@@ -141,16 +136,16 @@ namespace MotoTRBO_OpenTrack.Tests
                     App.Type("POI_Tooltip_textBox", "Portaria");
                     App.MapMouse("OnMouseDown", MouseButtons.Left, Ponto);
                     App.Click("button1");
-                    Assert.Single(Markers(App, "objects"));
+                    Assert.Single(App.Markers());
                     Assert.EndsWith(";>Portaria;marco_teste.gif", File.ReadAllLines(LandMarks).Single());
                 }
 
                 using (FormHost App = new FormHost())
                 {
-                    GMapMarker Marco = Markers(App, "objects").Single();
+                    GMapMarker Marco = App.Markers().Single();
                     Assert.Equal(">Portaria", Marco.ToolTipText);
                     App.MapMouse("OnMouseClick", MouseButtons.Right, Marco.Position, 5);
-                    Assert.Empty(Markers(App, "objects"));
+                    Assert.Empty(App.Markers());
                     Assert.Empty(File.ReadAllLines(LandMarks));
                 }
             }
@@ -169,7 +164,7 @@ namespace MotoTRBO_OpenTrack.Tests
             {
                 using (FormHost App = new FormHost())
                 {
-                    Assert.Equal(4521, Markers(App, "objects").Single().Tag);
+                    Assert.Equal(4521, App.Markers().Single().Tag);
                     Assert.DoesNotContain(FormHost.Messages, Texto => Texto.StartsWith("Erro _LandMark_Abre()"));
                 }
             }
@@ -221,7 +216,7 @@ namespace MotoTRBO_OpenTrack.Tests
                     foreach (PointLatLng Canto in Norte) App.MapMouse("OnMouseDown", MouseButtons.Left, Canto);
                     GMapPolygon Previa = FormHost.Ui(() => App.Field<GMapPolygon>("polygon"));
                     Assert.Equal("Cerca: Norte", Previa.Tag);
-                    Assert.Contains(Previa, FormHost.Ui(() => App.Field<GMapOverlay>("polygons").Polygons.ToList()));
+                    Assert.Contains(Previa, App.Polygons());
                     MesmosPontos(Norte, FormHost.Ui(() => Previa.Points.ToList()));
                 }
             }
@@ -260,10 +255,10 @@ namespace MotoTRBO_OpenTrack.Tests
                 using (FormHost App = new FormHost())
                 {
                     App.Field<List<int>>("listMoveisNoMapaList").Add(1001);
-                    Assert.Single(FormHost.Ui(() => App.Field<GMapOverlay>("polygons").Polygons.ToList()));
+                    Assert.Single(App.Polygons());
                     App.Click("button3");
-                    Assert.Empty(Markers(App, "objects"));
-                    Assert.Empty(FormHost.Ui(() => App.Field<GMapOverlay>("polygons").Polygons.ToList()));
+                    Assert.Empty(App.Markers());
+                    Assert.Empty(App.Polygons());
                     Assert.Empty(App.Field<List<int>>("listMoveisNoMapaList"));
                     Assert.True(File.Exists(Arquivo) && File.Exists(LandMarks));
                 }
