@@ -105,6 +105,7 @@ namespace MotoTRBO_OpenTrack
                 // Only SocketException sets Flag_Erro_Conec; other exceptions, such as
                 // IPAddress.Parse rejecting the configured address, reach the caller.
                 GlobalVar.Flag_Erro_Conec = true;
+                m_socClient.Close();
  			}
 
             return (RetValue);
@@ -132,6 +133,8 @@ namespace MotoTRBO_OpenTrack
                     {
                         m_socClient.Disconnect(true);
                     }
+                    // Conecta opens a new socket, so this one is released.
+                    m_socClient.Close();
                 }
             }
             catch( Exception e)
@@ -144,7 +147,9 @@ namespace MotoTRBO_OpenTrack
         {
             try
             {
-                if(m_socClient.Connected)m_socClient.EndReceive(iar);
+                // A closed socket, or zero bytes when the radio closes the link, is handled as a
+                // lost link, so the last frame is not parsed again.
+                if(!m_socClient.Connected || m_socClient.EndReceive(iar) == 0) throw new SocketException((int)SocketError.Disconnecting);
 
                 Analiza_XNL();
 
@@ -571,25 +576,26 @@ namespace MotoTRBO_OpenTrack
             int P1,P2;
             double Latof = 0, Lngof = 0;
 
-            StreamReader Polygon_Read = new StreamReader(polygonFile);
-         
-            LoadedPoints.Clear();
-            while (!Polygon_Read.EndOfStream)
+            using (StreamReader Polygon_Read = new StreamReader(polygonFile))
             {
-                string line = Polygon_Read.ReadLine();
-
-                P1 = line.IndexOf("{Lat=");
-
-                if (P1 > -1)
+                LoadedPoints.Clear();
+                while (!Polygon_Read.EndOfStream)
                 {
-                    P2 = line.IndexOf(", Lng=");
-                    Latof = (Convert.ToDouble(line.Substring(P1 + 5, P2 - (P1 + 5))));
-                    Lngof = (Convert.ToDouble(line.Substring(P2 + 6, line.Length - (P2 + 7))));
-                    PointLatLng Localpoint = new PointLatLng(Latof, Lngof);
-                    LoadedPoints.Add(Localpoint);
+                    string line = Polygon_Read.ReadLine();
+
+                    P1 = line.IndexOf("{Lat=");
+
+                    if (P1 > -1)
+                    {
+                        P2 = line.IndexOf(", Lng=");
+                        Latof = (Convert.ToDouble(line.Substring(P1 + 5, P2 - (P1 + 5))));
+                        Lngof = (Convert.ToDouble(line.Substring(P2 + 6, line.Length - (P2 + 7))));
+                        PointLatLng Localpoint = new PointLatLng(Latof, Lngof);
+                        LoadedPoints.Add(Localpoint);
+                    }
                 }
+                Polygon_Read.Close();
             }
-            Polygon_Read.Close();
 
             // When nothing is drawn, LoadedPoints keeps the points for the caller until the next
             // call; the drawing path clears it at the end.
@@ -808,11 +814,12 @@ namespace MotoTRBO_OpenTrack
 
                 if (checkBox1.Checked)
                 {
-                    if (!FLAG_EDIT_POLIG)
+                    if (!FLAG_EDIT_POLIG && polygon1 != null)
                     {
                         List<PointLatLng> Pontos = new List<PointLatLng>();
                      
-                        // Only polygon1 is tested, so a fence must be loaded into the first slot.
+                        // Only polygon1 is tested, so a fence must be loaded into the first slot;
+                        // with none loaded the click is not tested.
                         Pontos = polygon1.Points;
 
                         bool isInsideThePolygon = FindPoint(currentMarker.Position.Lat, currentMarker.Position.Lng, Pontos);

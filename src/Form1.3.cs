@@ -99,8 +99,6 @@ namespace MotoTRBO_OpenTrack
             Debug.WriteLine("OnPolygonEnter: " + item.Name);
 
 
-            ToolTip toolTip1 = new ToolTip();
-
             // Every polygon that can be entered needs a Tag, or ToString throws inside this event.
             toolTip1.SetToolTip(this.gMapControl1, currentPolygon.Tag.ToString());
             toolTip1.IsBalloon = true;
@@ -389,7 +387,9 @@ namespace MotoTRBO_OpenTrack
                 msg = ">" + POI_Tooltip_textBox.Text;
 
             // número do LandMark como inteiro aleatório
-            Random rnd = new Random(DateTime.Now.Millisecond);
+            // Seeded from the clock's ticks, so landmarks placed at the same millisecond of
+            // different seconds do not share a number.
+            Random rnd = new Random(unchecked((int)DateTime.Now.Ticks));
             // The number falls in 1..999999, so it always fits the seven-digit "0000000" format
             // below.
             int altitude = rnd.Next(1, 1000000);
@@ -438,20 +438,21 @@ namespace MotoTRBO_OpenTrack
                 if (System.IO.File.Exists(savePoligPath))
                     System.IO.File.Delete(savePoligPath);
 
-                StreamWriter sw = new StreamWriter(savePoligPath);
-
-                foreach (GMapMarker m in polygons.Markers)
+                using (StreamWriter sw = new StreamWriter(savePoligPath))
                 {
-                    // GMapMarkerRect markers are skipped. Every other marker's Position becomes
-                    // one line of the .pol file.
-                    if (m is Demo.WindowsForms.CustomMarkers.GMapMarkerRect == false)
-                        sw.WriteLine(m.Position.ToString());
+                    foreach (GMapMarker m in polygons.Markers)
+                    {
+                        // GMapMarkerRect markers are skipped. Every other marker's Position becomes
+                        // one line of the .pol file.
+                        if (m is Demo.WindowsForms.CustomMarkers.GMapMarkerRect == false)
+                            sw.WriteLine(m.Position.ToString());
 
-                    if (m.Tag == "EditPolig")
-                        polygons.Markers.Remove(currentMarker);
+                        if (m.Tag == "EditPolig")
+                            polygons.Markers.Remove(currentMarker);
+                    }
+
+                    sw.Close();
                 }
-
-                sw.Close();
 
                 // This reloads every .pol file, including the one just written, after clearing the
                 // polygons overlay.
@@ -839,8 +840,9 @@ namespace MotoTRBO_OpenTrack
                 MessageBox.Show("Cadastro Salvo com sucesso", "Edição/ Cadastro Usuários do Sistema", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 Trava_Textos_CadastroUsers();
             }
-            catch (System.Exception)
+            catch (System.Exception erro)
             {
+                MessageBox.Show("Erro ao salvar Cadastro: " + erro.ToString(), "Erro Salvando", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Trava_Textos_CadastroUsers();
             }
         }

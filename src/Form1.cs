@@ -127,6 +127,8 @@ namespace MotoTRBO_OpenTrack
         byte[] Data_Encrypted = new byte[8];
 
         GMapPolygon currentPolygon = null;
+        // One tooltip serves every fence the mouse enters.
+        ToolTip toolTip1 = new ToolTip();
 
         // The program's folder; imagesPath and cercasPath are built from it.
         static string appPath = AppDomain.CurrentDomain.BaseDirectory;
@@ -206,7 +208,8 @@ namespace MotoTRBO_OpenTrack
                 // método tile provider OpenStreetMap
                 gMapControl1.MapProvider = GMapProviders.OpenStreetMap; // default mapa tipo streets
                 gMapControl1.MapProvider = OpenStreetMapProvider.Instance; // por causa prob. com o google
-                gMapControl1.Manager.Mode = AccessMode.ServerAndCache;
+                // The cache-only mode set above when offline is kept.
+                if (gMapControl1.Manager.Mode != AccessMode.CacheOnly) gMapControl1.Manager.Mode = AccessMode.ServerAndCache;
                 GMapProvider.WebProxy = null;
                 gMapControl1.MinZoom = 1;
                 gMapControl1.MaxZoom = 20;
@@ -495,13 +498,18 @@ namespace MotoTRBO_OpenTrack
                 // Available counts data still queued after this datagram, not its own size.
                 int DadosARSRecebidosUDPn = udpClient_ARS.Available;
                 string remoteIP = sender.Address.ToString();
-                AnalizaARS_UDP(DadosARSRecebidosUDPn, remoteIP);
+                // The lock keeps this socket and the position socket from changing the unit lists
+                // at the same time.
+                lock (listMoveisRegARS_ID) AnalizaARS_UDP(DadosARSRecebidosUDPn, remoteIP);
                 // The next receive is posted only after analysis, so datagrams are handled one at
-                // a time. A SocketException ends the chain with no further receive.
+                // a time.
                 udpClient_ARS.BeginReceive(new AsyncCallback(ReceiveDataARS), null);
             }
             catch (SocketException serr)
             {
+                // A failed receive, such as a reset after a send to an unreachable unit, loses only
+                // that datagram: the next receive is posted.
+                udpClient_ARS.BeginReceive(new AsyncCallback(ReceiveDataARS), null);
             }
         }
         #endregion
@@ -780,11 +788,13 @@ namespace MotoTRBO_OpenTrack
                 bufferRxUDP = udpClient_LRRP.EndReceive(iares, ref sender);
                 int DadosRecebidosUDPn = udpClient_LRRP.Available;
 
-                Analiza_UDP(DadosRecebidosUDPn);
+                lock (listMoveisRegARS_ID) Analiza_UDP(DadosRecebidosUDPn);
                 udpClient_LRRP.BeginReceive(new AsyncCallback(ReceiveDataUDP), null); // fica escutando e chameando delegado
             }
             catch (SocketException serr)
             {
+                // As with ARS, a failed receive loses only that datagram.
+                udpClient_LRRP.BeginReceive(new AsyncCallback(ReceiveDataUDP), null);
             }
         }
 
@@ -850,17 +860,18 @@ namespace MotoTRBO_OpenTrack
                     if (strCAI != GlobalVar.REDE_CAI) return;
                     
                     // Tratamento Latitude
+                    bool LatitudeSul = (_LRRP_XCMP_LATITUDE_short[3] & 0x80) != 0; // bit de sinal: sul
                     _LRRP_XCMP_LATITUDE_short[3] &= 0x7F; //limpa bit mais sig do byte4
                     // Latitude is read big-endian from bytes 15 to 18 with the top bit cleared,
-                    // then scaled by 90/2^31 and negated by subtracting twice itself. The result
-                    // is therefore never positive. Example: raw 0x20000000 = 536870912 gives 22.5,
-                    // stored as -22.5.
+                    // then scaled by 90/2^31 and, when the top bit was set (south), negated by
+                    // subtracting twice itself. Example: raw 0x20000000 = 536870912 gives 22.5,
+                    // and 0xA0000000 gives -22.5.
                     uint _LRRP_XCMP_LATITUDE_uint = BitConverter.ToUInt32(_LRRP_XCMP_LATITUDE_short, 0);
                     double LRRP_XCMP_LONGITUD_Unsigned_double = _LRRP_XCMP_LATITUDE_uint;
                     LRRP_XCMP_LONGITUD_Unsigned_double *= 90;
                     LRRP_XCMP_LONGITUD_Unsigned_double /= 2147483648;
                     double LONGITUDE_unsign = LRRP_XCMP_LONGITUD_Unsigned_double * 2;
-                    LRRP_XCMP_LONGITUD_Unsigned_double -= LONGITUDE_unsign;
+                    if (LatitudeSul) LRRP_XCMP_LONGITUD_Unsigned_double -= LONGITUDE_unsign;
 
                     // Tratamento Longitude
                     int _LRRP_XCMP_LONGITUDE_int = BitConverter.ToInt32(_LRRP_XCMP_LONGITUDE_short, 0);
@@ -978,6 +989,7 @@ namespace MotoTRBO_OpenTrack
             }
             catch (Exception ex)
             {
+                Debug.WriteLine("ERRO: Analiza_UDP " + ex.ToString());
             }
         } // end Analiza_UDP         
 

@@ -147,6 +147,23 @@ namespace MotoTRBO_OpenTrack.Tests
                     App.MapMouse("OnMouseClick", MouseButtons.Right, Marco.Position, 5);
                     Assert.Empty(App.Markers());
                     Assert.Empty(File.ReadAllLines(LandMarks));
+
+                    App.Click("button1");
+                    Assert.Contains(FormHost.Messages, Texto => Texto.StartsWith(" Selecione antes uma imagem"));
+
+                    // Two landmarks placed at the same millisecond of two seconds get numbers of their own.
+                    FormHost.Ui(() => App.Field<PictureBox>("POI_pictureBox").Tag = "marco_teste.gif");
+                    App.Type("POI_Tooltip_textBox", "Guarita");
+                    for (int i = 0; i < 2; i++)
+                    {
+                        FormHost.Ui(() =>
+                        {
+                            while (DateTime.Now.Millisecond != 499) { }
+                            while (DateTime.Now.Millisecond == 499) { }
+                            App.Click("button1");
+                        });
+                    }
+                    Assert.Equal(2, File.ReadAllLines(LandMarks).Select(Linha => Linha.Split(';')[0]).Distinct().Count());
                 }
             }
             finally
@@ -193,9 +210,13 @@ namespace MotoTRBO_OpenTrack.Tests
             {
                 using (FormHost App = new FormHost())
                 {
+                    // A unit on the map keeps its ID while a fence is edited, so it still moves.
+                    FormHost.Ui(() => App.Form.AddMarker(-23.0, -46.0, 1001, "ID_1001", new Bitmap(8, 8), Color.Blue));
                     App.Type("CercaNome_textBox", "Patio");
                     App.Click("button5");
                     foreach (PointLatLng Canto in Cantos) App.MapMouse("OnMouseDown", MouseButtons.Left, Canto);
+                    FormHost.Ui(() => App.Form.UpdateMarkerPosition(-23.1, -46.0, 1001, "ID_1001", Color.Blue));
+                    Assert.Equal(-23.1, App.Markers().Single().Position.Lat);
                     Assert.Equal(4, FormHost.Ui(() => App.Field<GMapPolygon>("polygon").Points.Count));
                     App.Click("button5");
 
@@ -235,6 +256,11 @@ namespace MotoTRBO_OpenTrack.Tests
                 App.Click("button5");
                 Assert.Contains("Nome da Cerca Inválido, corrija ele antes no campo acima do botão", FormHost.Messages);
                 Assert.False(App.Field<bool>("FLAG_EDIT_POLIG"));
+
+                // With no fence loaded, checkBox1 leaves a click untested.
+                FormHost.Ui(() => App.Field<CheckBox>("checkBox1").Checked = true);
+                App.MapMouse("OnMouseDown", MouseButtons.Left, new PointLatLng(-23.55, -46.65));
+                Assert.DoesNotContain(FormHost.Messages, Texto => Texto == "Dentro" || Texto == "FORA !");
 
                 Assert.False(App.Form.LoadPoints(Path.Combine(Pasta, "Cercas", "Nenhuma.pol"), "Nenhuma", true));
 
