@@ -811,8 +811,8 @@ namespace MotoTRBO_OpenTrack
                 byte[] LRRP_XCMP_Msg_Len_08 = new byte[1];
                 byte[] LRRP_XCMP_ToF_09 = new byte[5];
                 byte[] LRRP_XCMP_U_StatusCode_10 = new byte[1];
-                byte[] _LRRP_XCMP_LATITUDE_short = new byte[4];
-                byte[] _LRRP_XCMP_LONGITUDE_short = new byte[4];
+                byte[] _LRRP_XCMP_LATITUDE_bytes = new byte[4];
+                byte[] _LRRP_XCMP_LONGITUDE_bytes = new byte[4];
                 byte[] LRRP_XCMP_PosErrorCode_11_12 = new byte[2];
                 byte[] LRRP_XCMP_PosAge_13 = new byte[1];
                 byte[] LRRP_XCMP_Speed_14_15 = new byte[2];
@@ -840,15 +840,15 @@ namespace MotoTRBO_OpenTrack
                     LRRP_XCMP_ToF_09[3] = bufferRxUDP[12];
                     LRRP_XCMP_ToF_09[4] = bufferRxUDP[13];
                     LRRP_XCMP_U_StatusCode_10[0] = bufferRxUDP[14];
-                    _LRRP_XCMP_LATITUDE_short[3] = bufferRxUDP[15];
-                    _LRRP_XCMP_LATITUDE_short[2] = bufferRxUDP[16];
-                    _LRRP_XCMP_LATITUDE_short[1] = bufferRxUDP[17];
-                    _LRRP_XCMP_LATITUDE_short[0] = bufferRxUDP[18];
+                    _LRRP_XCMP_LATITUDE_bytes[3] = bufferRxUDP[15];
+                    _LRRP_XCMP_LATITUDE_bytes[2] = bufferRxUDP[16];
+                    _LRRP_XCMP_LATITUDE_bytes[1] = bufferRxUDP[17];
+                    _LRRP_XCMP_LATITUDE_bytes[0] = bufferRxUDP[18];
 
-                    _LRRP_XCMP_LONGITUDE_short[3] = bufferRxUDP[19];
-                    _LRRP_XCMP_LONGITUDE_short[2] = bufferRxUDP[20];
-                    _LRRP_XCMP_LONGITUDE_short[1] = bufferRxUDP[21];
-                    _LRRP_XCMP_LONGITUDE_short[0] = bufferRxUDP[22];
+                    _LRRP_XCMP_LONGITUDE_bytes[3] = bufferRxUDP[19];
+                    _LRRP_XCMP_LONGITUDE_bytes[2] = bufferRxUDP[20];
+                    _LRRP_XCMP_LONGITUDE_bytes[1] = bufferRxUDP[21];
+                    _LRRP_XCMP_LONGITUDE_bytes[0] = bufferRxUDP[22];
 
                     LRRP_XCMP_PosErrorCode_11_12[0] = bufferRxUDP[23];
                     LRRP_XCMP_PosErrorCode_11_12[1] = bufferRxUDP[24];
@@ -860,25 +860,24 @@ namespace MotoTRBO_OpenTrack
                     if (strCAI != GlobalVar.REDE_CAI) return;
                     
                     // Tratamento Latitude
-                    bool LatitudeSul = (_LRRP_XCMP_LATITUDE_short[3] & 0x80) != 0; // bit de sinal: sul
-                    _LRRP_XCMP_LATITUDE_short[3] &= 0x7F; //limpa bit mais sig do byte4
+                    bool LatitudeSul = (_LRRP_XCMP_LATITUDE_bytes[3] & 0x80) != 0; // bit de sinal: sul
+                    _LRRP_XCMP_LATITUDE_bytes[3] &= 0x7F; //limpa bit mais sig do byte4
                     // Latitude is read big-endian from bytes 15 to 18 with the top bit cleared,
                     // then scaled by 90/2^31 and, when the top bit was set (south), negated by
                     // subtracting twice itself. Example: raw 0x20000000 = 536870912 gives 22.5,
                     // and 0xA0000000 gives -22.5.
-                    uint _LRRP_XCMP_LATITUDE_uint = BitConverter.ToUInt32(_LRRP_XCMP_LATITUDE_short, 0);
-                    double LRRP_XCMP_LONGITUD_Unsigned_double = _LRRP_XCMP_LATITUDE_uint;
-                    LRRP_XCMP_LONGITUD_Unsigned_double *= 90;
-                    LRRP_XCMP_LONGITUD_Unsigned_double /= 2147483648;
-                    double LONGITUDE_unsign = LRRP_XCMP_LONGITUD_Unsigned_double * 2;
-                    if (LatitudeSul) LRRP_XCMP_LONGITUD_Unsigned_double -= LONGITUDE_unsign;
+                    uint _LRRP_XCMP_LATITUDE_uint = BitConverter.ToUInt32(_LRRP_XCMP_LATITUDE_bytes, 0);
+                    double LRRP_XCMP_LATITUDE_double = _LRRP_XCMP_LATITUDE_uint;
+                    LRRP_XCMP_LATITUDE_double *= 90;
+                    LRRP_XCMP_LATITUDE_double /= 2147483648;
+                    if (LatitudeSul) LRRP_XCMP_LATITUDE_double -= LRRP_XCMP_LATITUDE_double * 2;
 
                     // Tratamento Longitude
-                    int _LRRP_XCMP_LONGITUDE_int = BitConverter.ToInt32(_LRRP_XCMP_LONGITUDE_short, 0);
-                    double LRRP_XCMP_LATITUDE_Signed_double = _LRRP_XCMP_LONGITUDE_int;              
-                    LRRP_XCMP_LATITUDE_Signed_double *= 360;
+                    int _LRRP_XCMP_LONGITUDE_int = BitConverter.ToInt32(_LRRP_XCMP_LONGITUDE_bytes, 0);
+                    double LRRP_XCMP_LONGITUDE_double = _LRRP_XCMP_LONGITUDE_int;              
+                    LRRP_XCMP_LONGITUDE_double *= 360;
                     double divisor = (uint.MaxValue + 1.0);
-                    LRRP_XCMP_LATITUDE_Signed_double /= divisor;
+                    LRRP_XCMP_LONGITUDE_double /= divisor;
 
                     // Tratamento Speed
                     LRRP_XCMP_Speed_14_15[1] &= 0x7F; //limpa bit mais significativo do 2 byte de velocidade
@@ -889,9 +888,9 @@ namespace MotoTRBO_OpenTrack
                     // reversed because ConvertByteArrayToLong treats element 0 as the lowest byte.
                     // Example: 01 00 01 gives 65537.
                     byte[] _LRRP_XCMP_LOCAL_long = new byte[4];
-                    _LRRP_XCMP_LOCAL_long[2] = (byte)LRRP_XCMP_FlagORcnt_07[2];
-                    _LRRP_XCMP_LOCAL_long[1] = (byte)LRRP_XCMP_FlagORcnt_07[3];
-                    _LRRP_XCMP_LOCAL_long[0] = (byte)LRRP_XCMP_FlagORcnt_07[4];
+                    _LRRP_XCMP_LOCAL_long[2] = LRRP_XCMP_FlagORcnt_07[2];
+                    _LRRP_XCMP_LOCAL_long[1] = LRRP_XCMP_FlagORcnt_07[3];
+                    _LRRP_XCMP_LOCAL_long[0] = LRRP_XCMP_FlagORcnt_07[4];
                     ulong LRRP_XCMP_LOCALid = ConvertByteArrayToLong(_LRRP_XCMP_LOCAL_long);
                     int LRRP_XCMP_LOCALid_Int = Convert.ToInt32(LRRP_XCMP_LOCALid);
                     string strLocalID = LRRP_XCMP_LOCALid_Int.ToString("D");
@@ -915,7 +914,7 @@ namespace MotoTRBO_OpenTrack
                     string _Img_Movel = "noimage.gif";
                     Color ColorCircOut = Color.FromArgb(140, Color.Blue);
 
-                    if (Convert.ToByte(LRRP_XCMP_FlagORcnt_07[1]) == Convert.ToInt16(GlobalVar.REDE_CAI))
+                    if (LRRP_XCMP_FlagORcnt_07[1] == Convert.ToInt16(GlobalVar.REDE_CAI))
                     {
 
                         // Busca_ID_BD moves the binding source's Current to the matching row, and
@@ -932,7 +931,7 @@ namespace MotoTRBO_OpenTrack
                             // TEMP1 holds the fence name for this unit: blue means inside, red
                             // means outside. Units missing from the table stay blue and are not
                             // checked against any fence.
-                            bool retorno = Check_InSide_Fence(LRRP_XCMP_LONGITUD_Unsigned_double, LRRP_XCMP_LATITUDE_Signed_double, nomefenceporidbd, "Nome: "+Nome_Movel);
+                            bool retorno = Check_InSide_Fence(LRRP_XCMP_LATITUDE_double, LRRP_XCMP_LONGITUDE_double, nomefenceporidbd, "Nome: "+Nome_Movel);
                             if (retorno) ColorCircOut = Color.FromArgb(140, Color.Blue);
                             else ColorCircOut = Color.FromArgb(140, Color.Red);
                         }
@@ -941,7 +940,7 @@ namespace MotoTRBO_OpenTrack
                         if (listMoveisNoMapaList.Contains(LRRP_XCMP_LOCALid_Int))
                         {                     
                             // atualiza a posição e alarme associados ao ID                   
-                            UpdateMarkerPosition(LRRP_XCMP_LONGITUD_Unsigned_double, LRRP_XCMP_LATITUDE_Signed_double, LRRP_XCMP_LOCALid_Int,
+                            UpdateMarkerPosition(LRRP_XCMP_LATITUDE_double, LRRP_XCMP_LONGITUDE_double, LRRP_XCMP_LOCALid_Int,
                                 (Nome_Movel + DateTime.Now.ToString(" [HH:mm:ss]")), ColorCircOut);
                         }
                         else
@@ -955,7 +954,7 @@ namespace MotoTRBO_OpenTrack
                                 // throws into the outer catch, so no marker is drawn, no track
                                 // point is saved, and the ID is not recorded as drawn.
                                 Img_Movel_Map = new Bitmap(imagesPath + _Img_Movel);
-                                AddMarker(LRRP_XCMP_LONGITUD_Unsigned_double, LRRP_XCMP_LATITUDE_Signed_double, LRRP_XCMP_LOCALid_Int,
+                                AddMarker(LRRP_XCMP_LATITUDE_double, LRRP_XCMP_LONGITUDE_double, LRRP_XCMP_LOCALid_Int,
                                     (Nome_Movel + DateTime.Now.ToString(" [HH:mm:ss]")), Img_Movel_Map, ColorCircOut);
                             }
                             else
@@ -963,7 +962,7 @@ namespace MotoTRBO_OpenTrack
                                 // usa imagem não encontrado se nao tiver no banco
                                 Bitmap Img_Movel_Map;
                                 Img_Movel_Map = new Bitmap(imageList1.Images["noimage.gif"]);
-                                AddMarker(LRRP_XCMP_LONGITUD_Unsigned_double, LRRP_XCMP_LATITUDE_Signed_double, LRRP_XCMP_LOCALid_Int,  
+                                AddMarker(LRRP_XCMP_LATITUDE_double, LRRP_XCMP_LONGITUDE_double, LRRP_XCMP_LOCALid_Int,  
                                     (Nome_Movel + DateTime.Now.ToString(" [HH:mm:ss]")), Img_Movel_Map, ColorCircOut);
                             }
                             // The ID is recorded only after AddMarker succeeds, so a failed add is
@@ -975,7 +974,7 @@ namespace MotoTRBO_OpenTrack
                         GpxWriter GpxWriterInstance = new GpxWriter();
                         // The file name joins the display name and today's date, giving one file
                         // per unit per day. A name change in the table starts a new file.
-                        if (!GpxWriterInstance.SalvaGPX(Nome_Movel + "_" + DateTime.Now.ToString("yyyy-MM-dd"), LRRP_XCMP_LONGITUD_Unsigned_double, LRRP_XCMP_LATITUDE_Signed_double))
+                        if (!GpxWriterInstance.SalvaGPX(Nome_Movel + "_" + DateTime.Now.ToString("yyyy-MM-dd"), LRRP_XCMP_LATITUDE_double, LRRP_XCMP_LONGITUDE_double))
                             System.Diagnostics.Debug.WriteLine("ERRO: GpxWriterInstance.SalvaGPX(Nome_Movel, LATITUDE_DBL, -LONGITUDE_DBL) ");
 
                     } // end if :  Verifica dentro do BD TSU e som se tiver esta network                    
