@@ -169,8 +169,8 @@ namespace MotoTRBO_OpenTrack
             if (!File.Exists(".\\master_user.stu"))
             {
                 #region Splash com logo do provedor
-                SplashForm options = new SplashForm();
-                options.Show();
+                SplashForm splash = new SplashForm();
+                splash.Show();
                 #endregion 
             }
 
@@ -293,21 +293,20 @@ namespace MotoTRBO_OpenTrack
             MyBytes[2] = Data_To_Encrypt[5];
             MyBytes[1] = Data_To_Encrypt[6];
             MyBytes[0] = Data_To_Encrypt[7];
-            String s4 = BitConverter.ToString(MyBytes).Replace("-", "");
+            String strWord0 = BitConverter.ToString(MyBytes).Replace("-", "");
 
             MyBytes[3] = Data_To_Encrypt[0];
             MyBytes[2] = Data_To_Encrypt[1];
             MyBytes[1] = Data_To_Encrypt[2];
             MyBytes[0] = Data_To_Encrypt[3];
-            String s3 = BitConverter.ToString(MyBytes).Replace("-", "");
-            s3 = s4 + " " + s3;
+            String strWord1 = BitConverter.ToString(MyBytes).Replace("-", "");
 
             #region Criptografia versao atualizada OpenSource
 
             // The old output is removed first so the wait below only sees a file written by this
             // run.
             if (File.Exists(".\\saida.txt")) File.Delete(".\\saida.txt");
-            ShellExec(".\\motoTEA.exe", s3 + " 9E3779B9 KEY_PART_1 KEY_PART_2 KEY_PART_3 KEY_PART_4 " + "\".\\saida.txt\"");
+            ShellExec(".\\motoTEA.exe", strWord0 + " " + strWord1 + " 9E3779B9 KEY_PART_1 KEY_PART_2 KEY_PART_3 KEY_PART_4 " + "\".\\saida.txt\"");
 
             #region Aguarda arq. criado, processo complementar.exe terminar e libera Critical Section
 
@@ -339,9 +338,8 @@ namespace MotoTRBO_OpenTrack
 
                 foreach (Process p in allProccess)
                 {
-                    int processId = p.Id;
                     i++;
-                    if (ID_ShellExec == (int)processId) Flag_TempoCriaArq = true;
+                    if (ID_ShellExec == p.Id) Flag_TempoCriaArq = true;
                 }
             }
             while (Flag_TempoCriaArq & i < 15000);
@@ -362,8 +360,8 @@ namespace MotoTRBO_OpenTrack
                 // The result is the last 16 hex digits of the second output line, stored in
                 // reverse byte order. Example: "0011223344556677" puts 0x00 in Data_Encrypted[7]
                 // and 0x77 in Data_Encrypted[0]. The line must be at least 16 characters long.
-                string strARSencrypted = linha2.Substring(linha2.Length - 16, 16);
-                for (int a = 0; a < 8; a++) Data_Encrypted[7 - a] = Convert.ToByte(strARSencrypted.Substring(a * 2, 2), 16);
+                string strSeedEncrypted = linha2.Substring(linha2.Length - 16, 16);
+                for (int a = 0; a < 8; a++) Data_Encrypted[7 - a] = Convert.ToByte(strSeedEncrypted.Substring(a * 2, 2), 16);
 
                 #endregion
 
