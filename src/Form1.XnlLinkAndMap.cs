@@ -67,15 +67,15 @@ namespace MotoTRBO_OpenTrack
 
                 m_socClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
-                string IPLocal = GlobalVar.str_RadioIP;
-                string PortLocal = "8002";
-                int PortNo = Convert.ToInt16(PortLocal, 10);
+                string IPRadio = GlobalVar.str_RadioIP;
+                string PortRadio = "8002";
+                int PortNo = Convert.ToInt16(PortRadio, 10);
 
-                IPAddress IpaddressLocal = IPAddress.Parse(IPLocal);
+                IPAddress IpaddressRadio = IPAddress.Parse(IPRadio);
 
-                IPEndPoint Localipendpoint = new IPEndPoint(IpaddressLocal, PortNo);
+                IPEndPoint Radioipendpoint = new IPEndPoint(IpaddressRadio, PortNo);
 
-                m_socClient.Connect(Localipendpoint);
+                m_socClient.Connect(Radioipendpoint);
 
                 if (m_socClient.Connected)
                 {
@@ -317,7 +317,7 @@ namespace MotoTRBO_OpenTrack
                     Flag_Recebendo = true;
                     Flag_Transmitindo = false;
                     for (z = 0; z < XCMP_Remote_Adr.Length; z++) XCMP_Remote_Adr[z] = 0;
-                    z = Convert.ToInt16(XCMP_Remote_Adr_Size[0]);
+                    z = XCMP_Remote_Adr_Size[0];
                     // The address starts at XCMP_Buffer[6] and is stored reversed. With size 3,
                     // XCMP_Remote_Adr becomes {B[8], B[7], B[6]}. A size that does not fit leaves
                     // the address all zeros.
@@ -434,7 +434,7 @@ namespace MotoTRBO_OpenTrack
             if (XNL_Payload_Lenght_TX[1] == 0x00 & XNL_Payload_Lenght_TX[0] == 0x00) Bytes_To_Send = 12;
             else
             {
-                Bytes_To_Send =Convert.ToInt16(12 + XNL_Payload_Lenght_TX[0]);
+                Bytes_To_Send = 12 + XNL_Payload_Lenght_TX[0];
                 int i;
                 int Payload_Index = 11;
                 // The payload is copied from XNL_PayLoad_TX[11] downward, so the low length byte
@@ -816,11 +816,9 @@ namespace MotoTRBO_OpenTrack
                 {
                     if (!FLAG_EDIT_POLIG && polygon1 != null)
                     {
-                        List<PointLatLng> Pontos = new List<PointLatLng>();
-                     
                         // Only polygon1 is tested, so a fence must be loaded into the first slot;
                         // with none loaded the click is not tested.
-                        Pontos = polygon1.Points;
+                        List<PointLatLng> Pontos = polygon1.Points;
 
                         bool isInsideThePolygon = FindPoint(currentMarker.Position.Lat, currentMarker.Position.Lng, Pontos);
 
