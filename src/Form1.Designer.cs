@@ -59,7 +59,7 @@ namespace MotoTRBO_OpenTrack
             this.apagarButton = new System.Windows.Forms.Button();
             this.Buscar_textBox = new System.Windows.Forms.TextBox();
             this.rdBtnID = new System.Windows.Forms.RadioButton();
-            this.rdBtnIP = new System.Windows.Forms.RadioButton();
+            this.rdBtnNome = new System.Windows.Forms.RadioButton();
             this.buscarButton = new System.Windows.Forms.Button();
             this.POI_pictureBox = new System.Windows.Forms.PictureBox();
             this.LandMark_AlteraImg_button = new System.Windows.Forms.Button();
@@ -195,7 +195,7 @@ namespace MotoTRBO_OpenTrack
             this.iMAGEMTextBox.Location = new System.Drawing.Point(70, 66);
             this.iMAGEMTextBox.Size = new System.Drawing.Size(130, 20);
             this.iMAGEMTextBox.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.mSU_Table2BindingSource, "IMAGEM", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
-            this.iMAGEMTextBox.TextChanged += new System.EventHandler(this.__era__iNDICETextBox_TextChanged);
+            this.iMAGEMTextBox.TextChanged += new System.EventHandler(this.iMAGEMTextBox_TextChanged);
             this.alteraImagemButtom.Location = new System.Drawing.Point(204, 64);
             this.alteraImagemButtom.Size = new System.Drawing.Size(26, 24);
             this.alteraImagemButtom.Text = "...";
@@ -239,9 +239,9 @@ namespace MotoTRBO_OpenTrack
             this.rdBtnID.Size = new System.Drawing.Size(44, 20);
             this.rdBtnID.Text = "ID";
             this.rdBtnID.Checked = true;
-            this.rdBtnIP.Location = new System.Drawing.Point(198, 196);
-            this.rdBtnIP.Size = new System.Drawing.Size(60, 20);
-            this.rdBtnIP.Text = "Nome";
+            this.rdBtnNome.Location = new System.Drawing.Point(198, 196);
+            this.rdBtnNome.Size = new System.Drawing.Size(60, 20);
+            this.rdBtnNome.Text = "Nome";
             this.buscarButton.Location = new System.Drawing.Point(258, 194);
             this.buscarButton.Size = new System.Drawing.Size(60, 24);
             this.buscarButton.Text = "Buscar";
@@ -254,7 +254,7 @@ namespace MotoTRBO_OpenTrack
             this.Alterar_Cerca_Combo.Enabled = false;
             this.tabCadastro.Controls.AddRange(new System.Windows.Forms.Control[] { this.label3, this.iDTextBox, this.label4, this.nOMETextBox, this.label5, this.iMAGEMTextBox,
                 this.alteraImagemButtom, this.label6, this.Alterar_Cerca_Combo, this.imagemMovelPictureBox1, this.Anterior_button, this.Proximo_button, this.incluirButton,
-                this.editarButton, this.salvarButton, this.apagarButton, this.Buscar_textBox, this.rdBtnID, this.rdBtnIP, this.buscarButton });
+                this.editarButton, this.salvarButton, this.apagarButton, this.Buscar_textBox, this.rdBtnID, this.rdBtnNome, this.buscarButton });
             //
             // tabLandMarks
             //
@@ -410,7 +410,7 @@ namespace MotoTRBO_OpenTrack
         private System.Windows.Forms.Button apagarButton;
         private System.Windows.Forms.TextBox Buscar_textBox;
         private System.Windows.Forms.RadioButton rdBtnID;
-        private System.Windows.Forms.RadioButton rdBtnIP;
+        private System.Windows.Forms.RadioButton rdBtnNome;
         private System.Windows.Forms.Button buscarButton;
         private System.Windows.Forms.PictureBox POI_pictureBox;
         private System.Windows.Forms.Button LandMark_AlteraImg_button;

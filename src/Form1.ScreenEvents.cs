@@ -70,8 +70,8 @@ namespace MotoTRBO_OpenTrack
                     // zero padding matches the first field written by button1_Click, so 4521
                     // becomes "0004521".
                     int Num_LandMark = Convert.ToInt32(item.Tag);
-                    string lvl2_str_Nume_LandMark = Num_LandMark.ToString("0000000");
-                    bool BoL_Apaga_LandMark = LM.ApagaLinhaCfgs(lvl2_str_Nume_LandMark);
+                    string str_Num_LandMark = Num_LandMark.ToString("0000000");
+                    bool BoL_Apaga_LandMark = LM.ApagaLinhaCfgs(str_Num_LandMark);
 
                     if(!BoL_Apaga_LandMark)
                         MessageBox.Show("Erro ao apagar LandMark do arquivo de inicialização", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -392,17 +392,17 @@ namespace MotoTRBO_OpenTrack
             Random rnd = new Random(unchecked((int)DateTime.Now.Ticks));
             // The number falls in 1..999999, so it always fits the seven-digit "0000000" format
             // below.
-            int altitude = rnd.Next(1, 1000000);
+            int Num_LandMark = rnd.Next(1, 1000000);
 
-            AddMarkerLandMark(pl.Lat, pl.Lng, altitude, msg, img);
+            AddMarkerLandMark(pl.Lat, pl.Lng, Num_LandMark, msg, img);
 
-            string lvl2_str_Nume_LandMark = altitude.ToString("0000000");
+            string str_Num_LandMark = Num_LandMark.ToString("0000000");
 
             // Each landmark is one line: number;lat;lng;name;image file, the layout LandMark_Abre
             // reads back by field index. The name keeps its leading ">". Coordinates use the
             // current culture both ways, so a comma decimal separator does not clash with ";". A
             // ";" inside the name would shift the image field.
-            string info_LandMark = lvl2_str_Nume_LandMark + ";" + pl.Lat.ToString() + ";" + pl.Lng.ToString() + ";" + msg + ";" + POI_pictureBox.Tag.ToString();
+            string info_LandMark = str_Num_LandMark + ";" + pl.Lat.ToString() + ";" + pl.Lng.ToString() + ";" + msg + ";" + POI_pictureBox.Tag.ToString();
 
             Config_IO LM = new Config_IO();
             LM.Salva_Cfgs(info_LandMark);
@@ -503,21 +503,21 @@ namespace MotoTRBO_OpenTrack
             if(button8.Text.ToLower() == "conectar")
             {
                 // Conectar1
-                bool bConecta_XML = Conecta();
+                bool bConecta_XNL = Conecta();
 
-                if (bConecta_XML == false)
+                if (bConecta_XNL == false)
                 {
                     MessageBox.Show("Não foi possível conectar ao rádio, Verifique endereço IP e conexões");
                     return;
                 }
 
                 // Conectar2
-                bool bConectUDP_Recep_ArcAngl = ConectaUDP_Recepcao();
+                bool bConectUDP_Recep_LRRP = ConectaUDP_Recepcao();
                 bool bConectUDP_Recep_ARS = Conecta_Recepcao_ARS();
 
                 // The GPS LED turns on only when both UDP receivers opened. A failure leaves it as
                 // it was, and the timer below still starts.
-                if (bConectUDP_Recep_ArcAngl == false || bConectUDP_Recep_ARS == false)
+                if (bConectUDP_Recep_LRRP == false || bConectUDP_Recep_ARS == false)
                 {
                      //nao conectou UDP    
                 }
@@ -589,8 +589,8 @@ namespace MotoTRBO_OpenTrack
 
                 // After zero padding, only the last eight decimal digits are shown. 1234 shows
                 // "00001234", and a ten-digit ID loses its first two digits.
-                string ssss = "00000000" + Convert.ToString((long)System.BitConverter.ToUInt32(XCMP_Remote_Adr, 0), 10);
-                lblID.Text = "ID: " + ssss.Substring(ssss.Length - 8, 8);
+                string strIDdecimal = "00000000" + Convert.ToString((long)System.BitConverter.ToUInt32(XCMP_Remote_Adr, 0), 10);
+                lblID.Text = "ID: " + strIDdecimal.Substring(strIDdecimal.Length - 8, 8);
 
                 // Receive is tested first, so when both flags are set the RX LED wins.
                 pctLEDRX.Image = pctLedOnVd.Image;
@@ -638,11 +638,7 @@ namespace MotoTRBO_OpenTrack
             {
                 // The ID is sent as typed, after trimming, and only while the XNL link is shown as
                 // up.
-                string idConver;
-                idConver = txtRadioID.Text.Trim();
-                int Tipo_chamada = TIPO_CHAMADA_TRIG_LRRP;
-
-                Envia_P_Radio(idConver, Tipo_chamada);
+                Envia_P_Radio(txtRadioID.Text.Trim(), TIPO_CHAMADA_TRIG_LRRP);
             }
             #endregion
         }
@@ -848,7 +844,7 @@ namespace MotoTRBO_OpenTrack
         }
 
         //CHANGES FORM FIELD EDIT
-        private void __era__iNDICETextBox_TextChanged(object sender, EventArgs e)
+        private void iMAGEMTextBox_TextChanged(object sender, EventArgs e)
         {
             try
             {
@@ -917,12 +913,12 @@ namespace MotoTRBO_OpenTrack
         {
             if(Buscar_textBox.Text.Length < 1)return;
 
-            // "ID" and "NOME" are the columns given to Find, and rdBtnIP selects NOME. Find
+            // "ID" and "NOME" are the columns given to Find, and rdBtnNome selects NOME. Find
             // returns -1 when no row matches.
             string str_sVar = "0";
             if (rdBtnID.Checked)
                 str_sVar = "ID";
-            else if(rdBtnIP.Checked)
+            else if(rdBtnNome.Checked)
                 str_sVar = "NOME";
             else
                 MessageBox.Show("Inválido");
@@ -982,14 +978,12 @@ namespace MotoTRBO_OpenTrack
                 foreach (string Linha in LandMarks)
                 {
                     //adiciona landMarks, linha a linha
-                    string MessageSectionX = Linha.ToString();
-
                     // Lines shorter than 5 characters are skipped. A malformed line throws and
                     // stops loading of all lines after it, because the try covers the whole loop.
-                    if (MessageSectionX == "" || MessageSectionX.Length < 5)
+                    if (Linha == "" || Linha.Length < 5)
                         continue;
 
-                    string[] strVar = MessageSectionX.Split(';');
+                    string[] strVar = Linha.Split(';');
 
                     // "0004521" parses back to 4521, the number that deletion pads to seven digits
                     // again.
@@ -1039,8 +1033,8 @@ namespace MotoTRBO_OpenTrack
                     //abre a cerca e add no mapa
                     LoadPoints(cercasPath + str_cerca_nome, str_cerca_nome.Substring(0, str_cerca_nome.Length - 4), true);
                     //exibe no TextBox
-                    Cercas_textBox.Text += cont++ + ". " + str_cerca_nome.ToString() + "\r\n";
-                    Alterar_Cerca_Combo.Items.Add(str_cerca_nome.ToString());
+                    Cercas_textBox.Text += cont++ + ". " + str_cerca_nome + "\r\n";
+                    Alterar_Cerca_Combo.Items.Add(str_cerca_nome);
                 }
             }
             catch (System.Exception)

@@ -102,7 +102,7 @@ namespace MotoTRBO_OpenTrack.Tests
                     Assert.Equal("1001", App.Text("iDTextBox"));
 
                     App.Type("Buscar_textBox", "Viatura 2");
-                    FormHost.Ui(() => App.Field<RadioButton>("rdBtnIP").Checked = true);
+                    FormHost.Ui(() => App.Field<RadioButton>("rdBtnNome").Checked = true);
                     App.Click("buscarButton");
                     Assert.Equal("65537", App.Text("iDTextBox"));
 
