@@ -915,23 +915,23 @@ namespace MotoTRBO_OpenTrack
 
             // "ID" and "NOME" are the columns given to Find, and rdBtnNome selects NOME. Find
             // returns -1 when no row matches.
-            string str_sVar = "0";
+            string str_Coluna = "0";
             if (rdBtnID.Checked)
-                str_sVar = "ID";
+                str_Coluna = "ID";
             else if(rdBtnNome.Checked)
-                str_sVar = "NOME";
+                str_Coluna = "NOME";
             else
                 MessageBox.Show("Inválido");
 
-            int findRecord = mSU_Table2BindingSource.Find(str_sVar, Buscar_textBox.Text.Trim());
+            int findRecord = mSU_Table2BindingSource.Find(str_Coluna, Buscar_textBox.Text.Trim());
 
             if (findRecord == -1)
             {
-                MessageBox.Show("Não Encontrado " + str_sVar.ToUpper() + " :" + Buscar_textBox.Text.Trim());
+                MessageBox.Show("Não Encontrado " + str_Coluna.ToUpper() + " :" + Buscar_textBox.Text.Trim());
             }
             else
             {
-                mSU_Table2BindingSource.Position = mSU_Table2BindingSource.Find(str_sVar, Buscar_textBox.Text.Trim());
+                mSU_Table2BindingSource.Position = mSU_Table2BindingSource.Find(str_Coluna, Buscar_textBox.Text.Trim());
             }
         }
 

@@ -747,13 +747,13 @@ namespace MotoTRBO_OpenTrack
                 int resposta = 0;
                 int i;
                 byte[] XNL_All_Bytes_TX = new byte[512];
-                byte[] XNL_Opcode_TX_aux = new byte[2];
+                byte[] XNL_Size_TX_aux = new byte[2];
 
                 IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(strIPAdrEnvioUDP), Convert.ToInt32(GlobalVar.UDP_Port));
 
-                XNL_Opcode_TX_aux = BitConverter.GetBytes(size);
-                XNL_All_Bytes_TX[0] = XNL_Opcode_TX_aux[1];
-                XNL_All_Bytes_TX[1] = XNL_Opcode_TX_aux[0];
+                XNL_Size_TX_aux = BitConverter.GetBytes(size);
+                XNL_All_Bytes_TX[0] = XNL_Size_TX_aux[1];
+                XNL_All_Bytes_TX[1] = XNL_Size_TX_aux[0];
 
 
                 // XNL_Flags_TX[0]=0x45; // 1001000(b) = 0x45(x) - mc = 1(bit) e flagbit2 (bit) = 1(meaning 2byte XNL_CSUM_TX         
